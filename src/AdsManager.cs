@@ -344,6 +344,10 @@ public class AdsManager : MonoBehaviour
 
 	void WaitAds(bool wait)
 	{
+		// Only the loading scene waits for an interstitial.
+		LoadingSceneController loading = FindObjectOfType<LoadingSceneController>();
+		if(loading)
+			loading.WaitAds(wait);
 	}
 
 
