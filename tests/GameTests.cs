@@ -137,6 +137,8 @@ public class GameTests {
 	[Fact]
 	public void BusDrivesTheArrowTurnsToThePointAndAWaypointMovesItOn() {
 		ToGame(1);
+		Assert.Single(Object.FindObjectsOfType<BusStopPlace>());
+		Assert.Single(Object.FindObjectsOfType<NavPoint>());
 		Play("drive 1 right");
 		Vector3 arrow = GameObject.Find("navigator").transform.forward, toPoint = new Vector3(0, 0, 20) - Bus;
 		Assert.True(Bus.x > 5 && Bus.z > 5);
@@ -193,6 +195,8 @@ public class GameTests {
 		Assert.DoesNotContain("interstitial", output.ToString());
 		Play("wait 1");
 		Assert.Contains("Chartboost: interstitial at Default", output.ToString());
+		Game.GetComponent<Timer>().SetTime(1);
+		Assert.Equal(shown, Play("wait 1"));
 	}
 
 	// 10
@@ -247,9 +251,11 @@ public class GameTests {
 	[Fact]
 	public void RestartAndMenuRunAtFullTimeAgain() {
 		ToGame(1);
+		AdsManager.Instance.adsInPreview = false;
 		Play("key escape", "click restart");
-		Assert.Equal("game", Engine.scene);
+		Assert.Equal("loading", Engine.scene);
 		Assert.True(Time.timeScale == 1 && !AudioListener.pause);
+		Assert.StartsWith("scene game", Play("wait 5.1"));
 
 		Play("wait 1", "drive 2 left");
 		Assert.StartsWith("scene menu", Play("click menu"));
