@@ -97,7 +97,7 @@ public static class Program {
 		Navigator navigator = Object.FindObjectOfType<Navigator>();
 		if(navigator) {
 			Vector3 f = navigator.transform.forward;
-			shown += ", arrow heading " + ((int)Math.Round(Math.Atan2(f.x, f.z) * Mathf.Rad2Deg) + 360) % 360;
+			shown += Math.Abs(f.y) > 0.99f ? ", arrow pointing down" : ", arrow heading " + ((int)Math.Round(Math.Atan2(f.x, f.z) * Mathf.Rad2Deg) + 360) % 360;
 		}
 		Console.WriteLine(shown);
 	}
