@@ -19,6 +19,7 @@ public class GameController : MonoBehaviour {
 
 	//privates
 	private bool isPause = false;
+	private bool isGameOver = false;
 	private GameObject player;
 	private GUIController guiCtrl;
 	private GameObject curBusStop = null;
@@ -60,7 +61,8 @@ public class GameController : MonoBehaviour {
 						passenger.GoToBus();
 				}
 		}else{
-
+				// Each stop where passengers leave advances once, on the first PassengerExit.
+				firstPassengerExit = false;
 				foreach(Passenger passenger in passengers){
 						passenger.GoToStreet();
 				}
@@ -146,6 +148,7 @@ public class GameController : MonoBehaviour {
 
 
 	void LevelComplete(){
+		isGameOver = true;
 		guiCtrl.LevelComplete();
 		navigator.SetActive(false);
 		GetComponent<Timer>().StopTime();
@@ -169,6 +172,7 @@ public class GameController : MonoBehaviour {
 		// A near-zero scale stops play. OnBtnRestart and OnBtnMenu set it back to 1.
 		Time.timeScale = 0.000000001f;
 		AudioListener.pause = true;
+		isGameOver = true;
 		guiCtrl.PlayerLose(message);
 		navigator.SetActive(false);
 		GetComponent<Timer>().StopTime();
@@ -180,7 +184,8 @@ public class GameController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (Input.GetKeyUp(KeyCode.Escape))
+		// The end panels stay up: Escape no longer pauses once the level is won or lost.
+		if (Input.GetKeyUp(KeyCode.Escape) && !isGameOver)
 						SetPause();
 		
 }

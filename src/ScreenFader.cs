@@ -33,9 +33,9 @@ public class ScreenFader : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(up){
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
 		}else{
-			image.color = Color32.Lerp (image.color, colorWhite, fadeSpeed * Time.time);
+			image.color = Color32.Lerp (image.color, colorWhite, fadeSpeed * Time.deltaTime);
 
 			// Loads the next scene once the image is nearly transparent. A null or empty name
 			// stays in this scene.

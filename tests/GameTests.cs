@@ -32,7 +32,7 @@ public class GameTests {
 
 	/// <summary>From the logo through the menu and level select to the game's first frames.</summary>
 	string ToGame(int level) {
-		return Play("wait 6", "click play", "click level" + level, "wait 8");
+		return Play("wait 7", "click play", "click level" + level, "wait 8");
 	}
 
 	static Vector3 Bus { get { return GameObject.FindGameObjectWithTag("Player").transform.position; } }
@@ -56,15 +56,18 @@ public class GameTests {
 	// 2
 	[Fact]
 	public void LogoFadesInThenOutAndLoadsTheMenu() {
+		Image logo = Object.FindObjectOfType<Image>();
+		Play("wait 0.5");
+		Assert.InRange(logo.color.a, 0.1f, 0.9f);
 		Assert.StartsWith("scene logo", Play("wait 4.8"));
-		Assert.Equal(1, Object.FindObjectOfType<Image>().color.a);
-		Assert.StartsWith("scene menu", Play("wait 0.3"));
+		Assert.InRange(logo.color.a, 0.1f, 0.9f);
+		Assert.StartsWith("scene menu", Play("wait 1.5"));
 	}
 
 	// 3, and Quit waiting 2.1 s on Google Play
 	[Fact]
 	public void MenuButtonsOpenTheirPagesAndExitQuitsAfterTheQuitAd() {
-		Play("wait 6", "click more", "click rate", "click vk", "click fb");
+		Play("wait 7", "click more", "click rate", "click vk", "click fb");
 		Assert.Contains("Chartboost: more apps at Default", output.ToString());
 		Assert.Contains("Open URL: https://play.google.com/store/apps/details?id=com.example.bus", output.ToString());
 		Assert.Contains("Open URL: https://vk.com/example", output.ToString());
@@ -78,7 +81,7 @@ public class GameTests {
 
 	[Fact]
 	public void RateWithNoBundleIdentifierOpensNothing() {
-		Play("wait 6");
+		Play("wait 7");
 		Object.FindObjectOfType<MenuController>().bundleIdentifier = "";
 		Play("click rate");
 		Assert.Contains("Google Play Game Link not defined", output.ToString());
@@ -89,7 +92,7 @@ public class GameTests {
 	[Fact]
 	public void PressedLevelHidesTheOthersSlidesGrowsSavesAndLoads() {
 		PlayerPrefs.SetInt("0Complete", 1);
-		Assert.EndsWith("[level1] [level2] select \"Select a level\"", Play("wait 6", "click play"));
+		Assert.EndsWith("[level1] [level2] select \"Select a level\"", Play("wait 7", "click play"));
 		Transform pressed = GameObject.Find("level2").transform;
 
 		Assert.Equal("scene selectLevel | [level2] select \"Select a level\"", Play("click level2"));
@@ -103,21 +106,21 @@ public class GameTests {
 	[Fact]
 	public void LockedLevelStaysLockedAndIgnoresClicksUnlessItsLevelIsComplete() {
 		PlayerPrefs.SetInt("0Complete", 0);
-		Assert.EndsWith("[level1] [level2 locked] (Lock) select \"Select a level\"", Play("wait 6", "click play"));
+		Assert.EndsWith("[level1] [level2 locked] (Lock) select \"Select a level\"", Play("wait 7", "click play"));
 		Assert.Equal("no button level2 to click", Play("click level2"));
 	}
 
 	// 5
 	[Fact]
 	public void LoadingLoadsTheGameAfterItsWait() {
-		Assert.StartsWith("scene loading", Play("wait 6", "click play", "click level1", "wait 2.1"));
+		Assert.StartsWith("scene loading", Play("wait 7", "click play", "click level1", "wait 2.1"));
 		Assert.StartsWith("scene loading", Play("wait 4.8"));
 		Assert.StartsWith("scene game", Play("wait 0.3"));
 	}
 
 	[Fact]
 	public void InterstitialInTheLoadingSceneHoldsTheLoadAndItsClosingLoadsAtOnce() {
-		Play("wait 6", "click play", "wait 5", "click level1", "wait 2.1");
+		Play("wait 7", "click play", "wait 5", "click level1", "wait 2.1");
 		Assert.Contains("Chartboost: interstitial at Default", output.ToString());
 		Assert.Equal("game", Engine.scene);
 	}
@@ -185,6 +188,22 @@ public class GameTests {
 		Assert.Equal("door", stays.transform.parent.gameObject.name);
 	}
 
+	[Fact]
+	public void ALaterStopWherePassengersLeaveAdvancesToo() {
+		ToGame(1);
+		Play("drive 4", "click door", "wait 3", "drive 3");
+		GameController game = Game;
+		game.busStop = new[] { game.busStop[0], game.busStop[1], game.busStop[1] };
+		game.navPoints = game.navPoints.Append(game.navPoints[2]).ToArray();
+		Passenger later = Object.FindObjectsOfType<Passenger>().Single(p => p.finish && p.finish.name == "finish2");
+		GameObject finish = later.finish;
+		later.finish = null;
+		Assert.DoesNotContain("Level Complete!", Play("click door", "wait 3"));
+		later.finish = finish;
+		game.OnBtnDoor();
+		Assert.Contains("Level Complete!", Play("wait 3"));
+	}
+
 	// 9
 	[Fact]
 	public void LastStopCompletesTheLevelSavesItAndAsksForTheAdASecondLater() {
@@ -197,6 +216,7 @@ public class GameTests {
 		Assert.Contains("Chartboost: interstitial at Default", output.ToString());
 		Game.GetComponent<Timer>().SetTime(1);
 		Assert.Equal(shown, Play("wait 1"));
+		Assert.Equal(shown, Play("key escape", "key escape"));
 	}
 
 	// 10
@@ -229,7 +249,10 @@ public class GameTests {
 	[Fact]
 	public void DrivingIntoTheWaterLoses() {
 		ToGame(1);
-		Assert.Contains("message \"You Drowned !\" [restart] [menu]", Play("drive 2 left"));
+		string lost = Play("drive 2 left");
+		Assert.Contains("message \"You Drowned !\" [restart] [menu]", lost);
+		Assert.Equal(lost, Play("key escape", "key escape"));
+		Assert.True(Time.timeScale < 1e-6f);
 	}
 
 	// 12
@@ -334,7 +357,7 @@ public class GameTests {
 	// 14
 	[Fact]
 	public void BlinkerPulsesAndRotateSpinsAndBobsWhileItsRendererIsOn() {
-		Play("wait 6");
+		Play("wait 7");
 		Transform hint = GameObject.Find("hint").transform, model = GameObject.Find("model").transform;
 		float scale = hint.localScale.x;
 		Quaternion turned = model.rotation;
