@@ -3,12 +3,12 @@ using UnityEngine;
 public class Blinker : MonoBehaviour
 {
 	RectTransform myTransform;
-	Vector3 timeInitScale;
+	Vector3 initScale;
 
 	void Start ()
 	{
 		myTransform = GetComponent<RectTransform>();
-		timeInitScale = myTransform.localScale;
+		initScale = myTransform.localScale;
 	}
 	
 	void Update ()
@@ -16,6 +16,6 @@ public class Blinker : MonoBehaviour
 		// Scale grows from 0 to 0.125 and back, one full cycle every second (0.125 / 0.25 = 0.5 s
 		// each way).
 		float diff = Mathf.PingPong(Time.time * 0.25f, 0.125f);
-		myTransform.localScale = new Vector3(timeInitScale.x + diff, timeInitScale.y + diff, 1 );
+		myTransform.localScale = new Vector3(initScale.x + diff, initScale.y + diff, 1 );
 	}
 }

@@ -8,8 +8,8 @@ public class ScreenFader : MonoBehaviour {
 	/// Both colours are white and differ only in alpha. The image fades between transparent and
 	/// opaque.
 	/// </summary>
-	private Color32 colorWhite = new Color32(255,255,255,0);  
-	private Color32 colorBlack = new Color32(255,255,255,255);
+	private Color32 colorTransparent = new Color32(255,255,255,0);  
+	private Color32 colorOpaque = new Color32(255,255,255,255);
 
 	public float fadeSpeed = 1.5f;
 	public float showLogoDelay = 5;
@@ -20,7 +20,7 @@ public class ScreenFader : MonoBehaviour {
 	void Awake () {
 		image = GetComponent<UnityEngine.UI.Image>();
 
-		image.color = colorWhite;
+		image.color = colorTransparent;
 
 		// Fades in until ShowLogo reverses the direction after showLogoDelay seconds.
 		Invoke("ShowLogo",showLogoDelay);
@@ -33,9 +33,9 @@ public class ScreenFader : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(up){
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color, colorOpaque, fadeSpeed * Time.deltaTime);
 		}else{
-			image.color = Color32.Lerp (image.color, colorWhite, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp (image.color, colorTransparent, fadeSpeed * Time.deltaTime);
 
 			// Loads the next scene once the image is nearly transparent. A null or empty name
 			// stays in this scene.
