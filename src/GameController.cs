@@ -77,7 +77,7 @@ public class GameController : MonoBehaviour {
 		// The post-increment activates the current point and moves the index on, so each call
 		// advances one point along navPoints.
 		curNavPointGO = navPoints[curNavPoint++].gameObject;
-		curNavPointGO.gameObject.SetActive(true);
+		curNavPointGO.SetActive(true);
 		navigator.GetComponent<Navigator>().SetTarget(curNavPointGO);
 	}
 
@@ -157,11 +157,11 @@ public class GameController : MonoBehaviour {
 		// reads the same key to unlock buttons.
 		PlayerPrefs.SetInt(levelIndex+"Complete",1);
 
-		StartCoroutine("ShowAds1");
+		StartCoroutine("ShowMissionEndAds");
 	}
 
 
-	IEnumerator ShowAds1(){
+	IEnumerator ShowMissionEndAds(){
 		yield return new WaitForSeconds(1);
 		if(AdsManager.Instance){
 						AdsManager.Instance.ShowAds (Location.MissionEnd);
@@ -177,7 +177,7 @@ public class GameController : MonoBehaviour {
 		navigator.SetActive(false);
 		GetComponent<Timer>().StopTime();
 
-		StartCoroutine("ShowAds1");
+		StartCoroutine("ShowMissionEndAds");
 	}
 
 
@@ -236,12 +236,12 @@ public class GameController : MonoBehaviour {
 		}
 		
 
-		GameLevel mlevel = levels[levelIndex].GetComponent<GameLevel>();
+		GameLevel gameLevel = levels[levelIndex].GetComponent<GameLevel>();
 
-		timeToWin = mlevel.timeToWin;
-		busStop = mlevel.busStop;
-		navPoints = mlevel.navPoints;
-		startPoint = mlevel.startPoint;
+		timeToWin = gameLevel.timeToWin;
+		busStop = gameLevel.busStop;
+		navPoints = gameLevel.navPoints;
+		startPoint = gameLevel.startPoint;
 
 		foreach(GameObject bus in busStop){
 			bus.SetActive(false);
