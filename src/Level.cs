@@ -12,11 +12,11 @@ public class Level : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(isLocked){
-					int idx = 0;
+					int complete = 0;
 					if(PlayerPrefs.HasKey(openingLeveIndex+"Complete")){
-							idx = PlayerPrefs.GetInt(openingLeveIndex+"Complete");
+							complete = PlayerPrefs.GetInt(openingLeveIndex+"Complete");
 					}
-					if(idx == 1){
+					if(complete == 1){
 							isLocked = false;
 					}else{
 							isLocked = true;
