@@ -21,7 +21,7 @@ public class MenuController : MonoBehaviour {
 
 
 		// With an empty identifier, only a log line is written and no store page opens.
-		if(bundleIdentifier != string.Empty && !bundleIdentifier.Equals(string.Empty)){
+		if(!bundleIdentifier.Equals(string.Empty)){
 			Application.OpenURL(url);
 		}else{
 			Debug.Log("Google Play Game Link not defined");
