@@ -269,10 +269,7 @@ public class AdsManager : MonoBehaviour
 
 	public bool ShowAdsReward()
 	{
-		bool show = false;
-
-
-		return show;
+		return false;
 	}
 
 
